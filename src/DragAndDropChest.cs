@@ -48,6 +48,7 @@ public class DragAndDropChest : DragAndDropItem {
     void OpenChest() {
         // Cast so the int price can be compared with the BigInteger balance.
         if ((BigInteger) price <= player.playerMoney) {
+            player.playerMoney -= price;
             openButton.gameObject.SetActive(false);
             myText.gameObject.SetActive(true);
             CurrentChest.opened = true;

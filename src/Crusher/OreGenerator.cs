@@ -59,6 +59,7 @@ namespace Crusher
 			possibleRefines = new List<Item>();
 
             StartCoroutine(CheckPlayerStats());
+            StartCoroutine(DropBox());
             StartGeneration();
         }
 

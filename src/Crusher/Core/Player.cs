@@ -17,8 +17,8 @@ namespace Crusher.Core
         public List<WheelObject> AllEventWheels;
         public List<Item> AllAvailableItems;
 
-        public List<Item> PlayerItems { get; set; }
-        public List<Chest> PlayerChests { get; set; }
+        public List<Item> PlayerItems { get; set; } = new List<Item>();
+        public List<Chest> PlayerChests { get; set; } = new List<Chest>();
 
         public List<Recipe> AllRecipes;
 
@@ -34,7 +34,7 @@ namespace Crusher.Core
         public Crusher.UI.GDPRDialog gdprdialog;
 
         public int ratePopUpsDisplayedNumber;
-        public DateTime lastPopUpDisplayed;
+        public DateTime lastPopUpDisplayed = DateTime.FromFileTime(0);
 
         public HalloweenPopUp newWheelPopUp;
 
@@ -171,7 +171,11 @@ namespace Crusher.Core
 
             idleCoroutine = StartCoroutine(ShowIdleIncome());
             StartCoroutine(ProgressTime());
+            StartCoroutine(ChestsCountdown());
 
+            CheckGDPR();
+            PrepareElneNor();
+            FB.Init(OnHideUnity);
         }
 
         IEnumerator ProgressTime()
@@ -186,7 +190,7 @@ namespace Crusher.Core
                 if (TurboAvailable) GameGrind.Journal.SetValue("Furious Power", 1, true, true);
                 if (PressAvailable) GameGrind.Journal.SetValue("Hydraulic Behemoth", 1, true, true);
                 GameGrind.Journal.SetValue("The Collector", AllAvailableOres.IndexOf(LastUnlockedOre) + 1, true, false);
-                if (GameGrind.Journal.achievementMaster.TrueForAll(a => a.completed && a.title!="All-Master"))
+                if (GameGrind.Journal.achievementMaster.TrueForAll(a => a.completed || a.title == "All-Master"))
                 {
                     GameGrind.Journal.SetValue("All-Master", 1, true, true);
                 }
@@ -387,6 +391,7 @@ namespace Crusher.Core
         {
             float amount = ore.oreValue * ProductionLine.ProductionValue;
             if (TurboActive) amount *= Wheel.TurboPower;
+            amount *= AdBonus;
             //check for wheel according to rotation speed
             float rotationspeed = Wheel.RotationSpeed / 100;
             // This is integer division, so a wheel with fewer than 3 teeth earns nothing. For

@@ -487,8 +487,8 @@ namespace Crusher.Core.Saving
         }
         
         /// <summary>
-        /// timeSpan.Seconds is the 0 to 59 seconds part of the span, not its total, so 2 minutes
-        /// away counts as 0 seconds.
+        /// An opened chest's timer moves by the whole time away; a chest whose time has run out gives
+        /// its item.
         /// </summary>
         private static void LoadChests(PlayerSaveData gameData, Player player, TimeSpan timeSpan)
         {
@@ -503,7 +503,7 @@ namespace Crusher.Core.Saving
                 var item = player.AllAvailableItems.FirstOrDefault(r => r.name == chest.itemName);
                 if (chest.alreadyOpened)
                 {
-                    if (timeSpan.Seconds >= chest.timeToOpen)
+                    if (timeSpan.TotalSeconds >= chest.timeToOpen)
                     {
                         player.PlayerItems.Add(item);
                     }
@@ -514,7 +514,7 @@ namespace Crusher.Core.Saving
                         newChest.item = item;
                         newChest.oreName = chest.oreName;
                         newChest.chestNumber = chest.chestNumber;
-                        newChest.timeToOpen = chest.timeToOpen - timeSpan.Seconds;
+                        newChest.timeToOpen = chest.timeToOpen - (int)timeSpan.TotalSeconds;
                         player.PlayerChests.Add(newChest);
                     }
                 }
@@ -551,6 +551,8 @@ namespace Crusher.Core.Saving
             LoadProductionLine(gameData, player);
             LoadWheel(gameData, player);
             LoadHaloweenData(gameData, player);
+            LoadRefines(gameData, player);
+            LoadChests(gameData, player, timeSpan);
 
             return Convert.ToSingle(timeSpan.TotalSeconds);
         }
