@@ -34,11 +34,16 @@ namespace Tests
             return output.ToString();
         }
 
-        /// <summary>The line that show prints for the object at this path.</summary>
+        /// <summary>What show prints for the object at this path, or at the end of its path; null where it isn't shown.</summary>
         protected string Shown(string path)
         {
             foreach (var line in Run("show").Split('\n'))
-                if (line.StartsWith(path + ": ")) return line.Substring(path.Length + 2).TrimEnd();
+            {
+                int colon = line.IndexOf(": ");
+                if (colon < 0) continue;
+                var shownPath = line.Substring(0, colon);
+                if (shownPath == path || shownPath.EndsWith("/" + path)) return line.Substring(colon + 2).TrimEnd();
+            }
             return null;
         }
 
