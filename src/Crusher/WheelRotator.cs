@@ -11,7 +11,7 @@ namespace Crusher
 
         private void Update()
         {
-            transform.Rotate(0, 0, -Player.Instance.Wheel.RotationSpeed * TurboModifier * Time.deltaTime);
+            transform.Rotate(new Vector3(0, 0, -Player.Instance.Wheel.RotationSpeed * TurboModifier * Time.deltaTime));
         }
     }
 }

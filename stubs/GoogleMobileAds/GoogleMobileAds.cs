@@ -10,7 +10,6 @@ namespace GoogleMobileAds.Common
     public class RewardBasedVideoAdClient
     {
         public bool Loaded { get; set; }
-        public string AdUnitId { get; set; }
     }
 }
 
@@ -62,7 +61,6 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            client.AdUnitId = adUnitId;
             client.Loaded = true;
         }
 

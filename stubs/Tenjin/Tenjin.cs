@@ -5,10 +5,6 @@ using UnityEngine;
 
 public class BaseTenjin
 {
-    internal BaseTenjin(string apiKey) => ApiKey = apiKey;
-
-    public string ApiKey { get; }
-
     public void OptIn() => Debug.Log("Tenjin: opted in");
 }
 
@@ -18,7 +14,7 @@ public static class Tenjin
 
     public static BaseTenjin getInstance(string apiKey)
     {
-        if (!instances.TryGetValue(apiKey, out var instance)) instances[apiKey] = instance = new BaseTenjin(apiKey);
+        if (!instances.TryGetValue(apiKey, out var instance)) instances[apiKey] = instance = new BaseTenjin();
         return instance;
     }
 }

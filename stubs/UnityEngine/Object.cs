@@ -63,12 +63,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         internal bool enabledField = true;
-
-        public bool enabled
-        {
-            get => enabledField;
-            set => EngineHost.SetEnabled(this, value);
-        }
     }
 
     public class MonoBehaviour : Behaviour

@@ -15,14 +15,13 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         internal virtual Vector2 Size => Vector2.zero;
 
         internal bool Contains(Vector2 point, Vector2 margin)
         {
             var scale = transform.lossyScale;
-            var center = (Vector2)transform.position + new Vector2(offset.x * scale.x, offset.y * scale.y);
+            var center = (Vector2)transform.position;
             float halfWidth = System.Math.Abs(Size.x * scale.x) / 2 + margin.x, halfHeight = System.Math.Abs(Size.y * scale.y) / 2 + margin.y;
             return System.Math.Abs(point.x - center.x) < halfWidth && System.Math.Abs(point.y - center.y) < halfHeight;
         }
@@ -31,8 +30,7 @@ namespace UnityEngine
         {
             var scale = transform.lossyScale;
             var half = new Vector2(System.Math.Abs(Size.x * scale.x) / 2, System.Math.Abs(Size.y * scale.y) / 2);
-            var center = (Vector2)transform.position + new Vector2(offset.x * scale.x, offset.y * scale.y);
-            return other.Contains(center, half);
+            return other.Contains(transform.position, half);
         }
     }
 
@@ -67,7 +65,7 @@ namespace UnityEngine
 
         /// <summary>Finds the collider under the origin point, the newest first.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) =>
-            new RaycastHit2D { collider = Live<Collider2D>().Where(c => c.enabled).LastOrDefault(c => c.Contains(origin, Vector2.zero)) };
+            new RaycastHit2D { collider = Live<Collider2D>().LastOrDefault(c => c.Contains(origin, Vector2.zero)) };
 
         static IEnumerable<T> Live<T>() where T : Component =>
             EngineHost.components.OfType<T>().Where(c => c.gameObject.activeInHierarchy && c.gameObject.InScene).ToList();
@@ -83,7 +81,7 @@ namespace UnityEngine
                 body.transform.position += (Vector3)(body.velocity * deltaTime);
             }
 
-            var colliders = Live<Collider2D>().Where(c => c.enabled).ToList();
+            var colliders = Live<Collider2D>().ToList();
             var bodyColliders = colliders.Where(c => c.GetComponent<Rigidbody2D>() != null).ToList();
             var now = new HashSet<(int, int)>();
             var entered = new List<(Collider2D, Collider2D)>();

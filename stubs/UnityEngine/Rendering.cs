@@ -7,7 +7,6 @@ namespace UnityEngine
     public class SpriteRenderer : Component
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class AudioSource : Behaviour

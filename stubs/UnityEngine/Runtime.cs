@@ -72,7 +72,7 @@ namespace UnityEngine
 
         static Store store;
 
-        public static string FilePath
+        static string FilePath
         {
             get
             {
