@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using Crusher.Core;
+using Crusher.Core.Saving;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -77,6 +79,21 @@ namespace Tests
             Run("wait 3", "click AcceptButton");
             Assert.True(Player.playerMoney >= 1440 * 3);
             Assert.Equal(2, Player.AdBonus);
+        }
+
+        [Fact]
+        public void ResumingAfterAnHourPaysTheIdleIncome()
+        {
+            Run("wait 3", "pause");
+            var save = JsonUtility.FromJson<PlayerSaveData>(PlayerPrefs.GetString("IdleMineCrusherSave"));
+            save.leaveTime = DateTime.Now.AddHours(-1).ToFileTime();
+            PlayerPrefs.SetString("IdleMineCrusherSave", JsonUtility.ToJson(save));
+            var money = Player.playerMoney;
+
+            Run("resume", "wait 3");
+
+            Assert.True(Player.playerMoney >= money + 1440);
+            Assert.Equal("Idle Income", Shown("Dialog/Title"));
         }
 
         [Fact]

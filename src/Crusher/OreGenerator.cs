@@ -50,7 +50,7 @@ namespace Crusher
         }
 
         /// <summary>
-        /// Must run once Player.Instance is ready, since this reads the recipes and both coroutines
+        /// Must run once Player.Instance is ready, since this reads the recipes and the coroutines
         /// read player state.
         /// </summary>
         public void MyStart()
