@@ -20,7 +20,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => EngineHost.Write("[log] " + message);
-        public static void LogWarning(object message) => EngineHost.Write("[warning] " + message);
         public static void LogError(object message) => EngineHost.Write("[error] " + message);
         public static void LogException(Exception exception) => EngineHost.Write("[exception] " + exception);
     }
