@@ -25,6 +25,9 @@ namespace Example
     /// </summary>
     public sealed class Game
     {
+        /// <summary>In the background the app runs no frames and takes no taps.</summary>
+        bool paused;
+
         public static Game Start()
         {
             EngineHost.Reset();
@@ -38,9 +41,15 @@ namespace Example
             var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return true;
             var argument = words.Length > 1 ? words[1].Trim() : "";
+            var command = words[0].ToLowerInvariant();
+            if (paused && command != "resume" && command != "show" && command != "quit")
+            {
+                output.WriteLine("the game is paused: resume first");
+                return true;
+            }
             try
             {
-                switch (words[0].ToLowerInvariant())
+                switch (command)
                 {
                     case "wait":
                         var frames = (int)Math.Round(float.Parse(argument, CultureInfo.InvariantCulture) / EngineHost.FrameStep);
@@ -52,7 +61,7 @@ namespace Example
                     case "hold":
                     case "release":
                         var trigger = Find(argument).GetComponent<HoldButton>() ?? throw new ArgumentException(argument + " can't be held");
-                        Invoke(words[0] == "hold" ? trigger.onPress : trigger.onRelease);
+                        Invoke(command == "hold" ? trigger.onPress : trigger.onRelease);
                         break;
                     case "set":
                         int space = argument.LastIndexOf(' ');
@@ -64,7 +73,8 @@ namespace Example
                         break;
                     case "pause":
                     case "resume":
-                        EngineHost.ApplicationPause(words[0] == "pause");
+                        paused = command == "pause";
+                        EngineHost.ApplicationPause(paused);
                         break;
                     case "quit":
                         EngineHost.ApplicationQuit();
@@ -98,7 +108,7 @@ namespace Example
             var slider = target.GetComponent<Slider>();
             var toggle = target.GetComponent<Toggle>();
             if (slider != null) slider.value = float.Parse(value, CultureInfo.InvariantCulture);
-            else if (toggle != null) toggle.isOn = value == "on" || value == "true" || value == "1";
+            else if (toggle != null) toggle.isOn = value == "on" || (value == "off" ? false : throw new FormatException("a toggle is on or off"));
             else throw new ArgumentException(target.name + " is neither a slider nor a toggle");
             EngineHost.Frame();
         }
