@@ -54,14 +54,20 @@ namespace Tests
             game = Game.Start();
         }
 
-        /// <summary>Changes the saved game, then starts again with it.</summary>
+        /// <summary>Changes the saved game in PlayerPrefs.</summary>
+        protected static void EditSave(Action<PlayerSaveData> change)
+        {
+            var save = JsonUtility.FromJson<PlayerSaveData>(PlayerPrefs.GetString("IdleMineCrusherSave"));
+            change(save);
+            PlayerPrefs.SetString("IdleMineCrusherSave", JsonUtility.ToJson(save));
+        }
+
+        /// <summary>Quits, changes the saved game, then starts again with it.</summary>
         protected void RestartWithSave(Action<PlayerSaveData> change)
         {
             Run("quit");
             EngineHost.Reset();
-            var save = JsonUtility.FromJson<PlayerSaveData>(PlayerPrefs.GetString("IdleMineCrusherSave"));
-            change(save);
-            PlayerPrefs.SetString("IdleMineCrusherSave", JsonUtility.ToJson(save));
+            EditSave(change);
             PlayerPrefs.Save();
             game = Game.Start();
         }

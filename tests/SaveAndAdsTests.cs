@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using Crusher.Core;
-using Crusher.Core.Saving;
-using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -85,9 +83,7 @@ namespace Tests
         public void ResumingAfterAnHourPaysTheIdleIncome()
         {
             Run("wait 3", "pause");
-            var save = JsonUtility.FromJson<PlayerSaveData>(PlayerPrefs.GetString("IdleMineCrusherSave"));
-            save.leaveTime = DateTime.Now.AddHours(-1).ToFileTime();
-            PlayerPrefs.SetString("IdleMineCrusherSave", JsonUtility.ToJson(save));
+            EditSave(save => save.leaveTime = DateTime.Now.AddHours(-1).ToFileTime());
             var money = Player.playerMoney;
 
             Run("resume", "wait 3");
