@@ -18,20 +18,24 @@ namespace UnityEngine
 
         internal virtual Vector2 Size => Vector2.zero;
 
-        internal bool Contains(Vector2 point, Vector2 margin)
+        /// <summary>Half the box's scaled width and height.</summary>
+        Vector2 HalfSize
         {
-            var scale = transform.lossyScale;
-            var center = (Vector2)transform.position;
-            float halfWidth = System.Math.Abs(Size.x * scale.x) / 2 + margin.x, halfHeight = System.Math.Abs(Size.y * scale.y) / 2 + margin.y;
-            return System.Math.Abs(point.x - center.x) < halfWidth && System.Math.Abs(point.y - center.y) < halfHeight;
+            get
+            {
+                var scale = transform.lossyScale;
+                return new Vector2(System.Math.Abs(Size.x * scale.x) / 2, System.Math.Abs(Size.y * scale.y) / 2);
+            }
         }
 
-        internal bool Overlaps(Collider2D other)
+        internal bool Contains(Vector2 point, Vector2 margin)
         {
-            var scale = transform.lossyScale;
-            var half = new Vector2(System.Math.Abs(Size.x * scale.x) / 2, System.Math.Abs(Size.y * scale.y) / 2);
-            return other.Contains(transform.position, half);
+            var center = (Vector2)transform.position;
+            var half = HalfSize + margin;
+            return System.Math.Abs(point.x - center.x) < half.x && System.Math.Abs(point.y - center.y) < half.y;
         }
+
+        internal bool Overlaps(Collider2D other) => other.Contains(transform.position, HalfSize);
     }
 
     public class BoxCollider2D : Collider2D
