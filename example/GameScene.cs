@@ -145,13 +145,13 @@ namespace Example
             wheel.wheelTurboRechargeTime = Upgrade("TurboRechargeButton", wheel.transform, "Turbo recharge");
             wheel.wheelTurboTime = Upgrade("TurboTimeButton", wheel.transform, "Turbo time");
 
-            var line = Node("LineUpgrades", upgrades.transform).AddComponent<LineBonusPanel>();
+            var line = Node("LineUpgrades", upgrades.transform, false).AddComponent<LineBonusPanel>();
             line.lineSpeed = Upgrade("LineSpeedButton", line.transform, "Line speed");
             line.lineToothCount = Upgrade("LineToothCountButton", line.transform, "Line teeth");
             line.lineToothSize = Upgrade("LineToothSizeButton", line.transform, "Line tooth size");
             line.lineValue = Upgrade("LineValueButton", line.transform, "Ore value");
 
-            var production = Node("ProductionUpgrades", upgrades.transform).AddComponent<GeneratorBonusPanel>();
+            var production = Node("ProductionUpgrades", upgrades.transform, false).AddComponent<GeneratorBonusPanel>();
             production.generatorSpeed = Upgrade("GeneratorSpeedButton", production.transform, "Ore drops");
             production.generatorCount = Upgrade("GeneratorCountButton", production.transform, "Ores at once");
             production.generatorGravity = Upgrade("GravityButton", production.transform, "Gravity");

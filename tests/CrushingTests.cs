@@ -8,11 +8,11 @@ namespace Tests
     /// <summary>Crushing, upgrades, tabs and turbo.</summary>
     public class CrushingTests : GameTest
     {
-        static readonly string[] UpgradeButtons =
+        static readonly (string tab, string[] buttons)[] UpgradeButtons =
         {
-            "WheelSpeedButton", "ToothCountButton", "ToothSizeButton", "TurboPowerButton", "TurboRechargeButton", "TurboTimeButton",
-            "LineSpeedButton", "LineToothCountButton", "LineToothSizeButton", "LineValueButton",
-            "GeneratorSpeedButton", "GeneratorCountButton", "GravityButton", "PressTimeButton", "PressRegenButton", "PressSpeedButton"
+            ("WheelsTab", new[] { "WheelSpeedButton", "ToothCountButton", "ToothSizeButton", "TurboPowerButton", "TurboRechargeButton", "TurboTimeButton" }),
+            ("LineTab", new[] { "LineSpeedButton", "LineToothCountButton", "LineToothSizeButton", "LineValueButton" }),
+            ("ProductionTab", new[] { "GeneratorSpeedButton", "GeneratorCountButton", "GravityButton", "PressTimeButton", "PressRegenButton", "PressSpeedButton" })
         };
 
         [Fact]
@@ -56,8 +56,9 @@ namespace Tests
             });
             Run("wait 1");
 
-            foreach (var button in UpgradeButtons)
+            foreach (var (tab, button) in UpgradeButtons.SelectMany(group => group.buttons.Select(button => (group.tab, button))))
             {
+                Run("click " + tab);
                 var money = Player.playerMoney;
                 var value = Shown(button + "/Value");
                 var cost = Shown(button + "/Cost");
@@ -83,6 +84,7 @@ namespace Tests
             Assert.Equal(value, Shown("WheelSpeedButton/Value"));
             Assert.Equal("60", Shown("WheelSpeedButton/Cost"));
             Assert.Equal("[button] dimmed 0.6", Shown("WheelSpeedButton"));
+            Run("click ProductionTab");
             Assert.Null(Shown("PressTimeButton"));
             Assert.Equal("Press time: unlocks with the tenth ore", Shown("PressTimeRequirement"));
         }
@@ -90,8 +92,12 @@ namespace Tests
         [Fact]
         public void ATabShowsItsPanelAloneAndSwapsTheTabSprites()
         {
-            Run("wait 1", "click LineTab");
+            Run("wait 1");
+            Assert.NotNull(Shown("WheelSpeedButton"));
+            Assert.Null(Shown("LineSpeedButton"));
+            Assert.Null(Shown("GravityButton"));
 
+            Run("click LineTab");
             Assert.Null(Shown("WheelSpeedButton"));
             Assert.Null(Shown("GravityButton"));
             Assert.NotNull(Shown("LineSpeedButton"));

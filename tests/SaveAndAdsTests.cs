@@ -16,9 +16,10 @@ namespace Tests
                 save.playerMoney = "100000000";
                 save.unlockedOre = "Iron";
                 save.crushedAmount = 25000;
+                save.haloweenData.collectedWheelsNumber = 1;
             });
-            Run("wait 1", "click WheelSpeedButton", "click LineValueButton", "click GeneratorCountButton",
-                "click OresButton", "click OreSlot(Clone)[2]", "click WheelsButton", "wait 1", "click WheelSlot(Clone)[1]",
+            Run("wait 1", "click WheelSpeedButton", "click LineTab", "click LineValueButton", "click ProductionTab", "click GeneratorCountButton",
+                "click OresButton", "click OreSlot(Clone)[2]", "click WheelsButton", "wait 1", "click WheelSlot(Clone)[8]",
                 "click SettingsButton", "wait 1", "set VolumeSlider 0.5", "set VibrationToggle off");
             Player.PlayerItems.Add(Player.AllAvailableItems[0]);
             Player.PlayerChests.Add(new Chest { item = Player.AllAvailableItems[1], oreName = "Stone", chestNumber = 4 });
@@ -33,7 +34,7 @@ namespace Tests
             Assert.Equal(crushed, Player.crushedAmount);
             Assert.Equal("Coal", Player.CurrentOre.name);
             Assert.Equal("Iron", Player.LastUnlockedOre.name);
-            Assert.Equal("Saw", Player.selectedWheel.name);
+            Assert.Equal("Pumpkin Wheel", Player.selectedWheel.name);
             Assert.Equal(2, Player.Wheel.GetLevels()["speedUpgradeLevel"]);
             Assert.Equal(2, Player.ProductionLine.GetLevels()["valueLevel"]);
             Assert.Equal(2, Player.Generator.MaxCount);
@@ -43,6 +44,8 @@ namespace Tests
             Assert.Equal(0.5f, Player.Volume);
             Assert.False(Player.vibrationEnabled);
             Assert.Equal(1234, Player.pumpkinCrushedAmount);
+            Run("wait 1");
+            Assert.Equal(("[Pumpkin Wheel shield]", "[Pumpkin Wheel shield]"), (Shown("LeftWheel/Shield"), Shown("RightWheel/Shield")));
         }
 
         [Fact]

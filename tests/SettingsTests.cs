@@ -44,7 +44,13 @@ namespace Tests
         [Fact]
         public void SettingsSetTheVolumeVibrationAndLinks()
         {
-            Run("wait 1", "click SettingsButton", "wait 1", "set VolumeSlider 0.4");
+            Run("wait 1", "click SettingsButton", "wait 1");
+            Assert.Equal("slider 1", Shown("VolumeSlider"));
+            Restart();
+            Run("wait 1", "click SettingsButton", "wait 1");
+            Assert.Equal("slider 1", Shown("VolumeSlider"));
+
+            Run("set VolumeSlider 0.4");
             Assert.All(UnityEngine.Object.FindObjectsOfType<AudioSource>(), source => Assert.Equal(0.4f, source.volume));
             Restart();
             Assert.Equal(0.4f, Camera.main.GetComponent<AudioSource>().volume);

@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK (Facebook.Unity), a sign-in and analytics service: nothing is sent.
-// Init keeps the hide callback, which only Facebook's own overlay would call; app events are logged.
+// Init takes the hide callback, which only Facebook's own overlay would call; app events are logged.
 using System;
 using UnityEngine;
 
@@ -7,9 +7,9 @@ namespace Facebook.Unity
 {
     public static class FB
     {
-        public static Action<bool> OnHideUnity { get; private set; }
-
-        public static void Init(Action<bool> onHideUnity) => OnHideUnity = onHideUnity;
+        public static void Init(Action<bool> onHideUnity)
+        {
+        }
 
         public static void LogAppEvent(string logEvent) => Debug.Log("Facebook app event: " + logEvent);
     }

@@ -43,8 +43,8 @@ public class SDKBundleManager
 
     public class TenjinManager
     {
-        public string ApiKey { get; private set; }
-
-        public void SetApiKey(string apiKey) => ApiKey = apiKey;
+        public void SetApiKey(string apiKey)
+        {
+        }
     }
 }

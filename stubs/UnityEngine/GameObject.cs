@@ -82,9 +82,6 @@ namespace UnityEngine
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             EngineHost.SceneObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
-
-        public static GameObject Find(string name) =>
-            EngineHost.SceneObjects().FirstOrDefault(go => go.activeInHierarchy && go.name == name);
     }
 
     public class Transform : Component, IEnumerable
@@ -96,11 +93,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent
-        {
-            get => parentField;
-            set => SetParent(value);
-        }
+        public Transform parent => parentField;
 
         public int childCount => children.Count;
 

@@ -16,7 +16,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool emissionEnabled;
+        internal bool emissionEnabled;
 
         public EmissionModule emission => new EmissionModule(this);
 
@@ -56,11 +56,7 @@ namespace UnityEngine
 
     public enum TouchPhase
     {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Began
     }
 
     public struct Touch

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime => EngineHost.FrameStep;
         public static float timeScale { get; set; } = 1;
-        public static float time => (float)EngineHost.time;
     }
 
     public static class Debug
@@ -26,14 +25,9 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor,
-        OSXPlayer,
-        WindowsPlayer,
-        WindowsEditor,
         IPhonePlayer,
         Android,
-        LinuxPlayer,
-        LinuxEditor
+        LinuxPlayer
     }
 
     /// <summary>Platform from UNITY_PLATFORM (a RuntimePlatform name), else a desktop player.</summary>

@@ -101,7 +101,7 @@ namespace Crusher.Core
 
         public PurchesManager InAppManager;
 
-        private float _volume;
+        private float _volume = 1;
         public float Volume
         {
             get

@@ -347,12 +347,13 @@ namespace Crusher.Core.Saving
             try
             {
                 // The saved wheel is looked up among the regular wheels, then the premium ones,
-                // and falls back to the first regular wheel.
+                // then the event ones, and falls back to the first regular wheel.
                 player.selectedWheel = player.AllAvailableWheels.FirstOrDefault(w => w.name == gameData.selectedWheel);
 
                 if (player.selectedWheel == null)
                 {
-                    player.selectedWheel = player.AllPremiumWheels.FirstOrDefault(w => w.name == gameData.selectedWheel);
+                    player.selectedWheel = player.AllPremiumWheels.FirstOrDefault(w => w.name == gameData.selectedWheel)
+                        ?? player.AllEventWheels.FirstOrDefault(w => w.name == gameData.selectedWheel);
                     if (player.selectedWheel == null)
                     {
                         player.selectedWheel = player.AllAvailableWheels.FirstOrDefault();
