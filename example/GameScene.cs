@@ -56,6 +56,8 @@ namespace Example
                 // The dust is in no recipe, so it never drops.
                 var recipe = Asset<Recipe>(name + " Engine");
                 recipe.items = group.items.Take(2).ToList();
+                recipe.result = Asset<Item>(name + " Engine");
+                items.Add(recipe.result);
                 recipes.Add(recipe);
             }
 

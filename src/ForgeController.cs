@@ -1,5 +1,7 @@
 using Crusher.Common;
+using Crusher.Core;
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,6 +25,18 @@ public class ForgeController : MonoBehaviour
         forgeButton.onClick.AddListener(HandleForgeProgress);
     }
 
+    /// <summary>
+    /// The forge makes the result of the first recipe whose items the player holds and whose result
+    /// the player doesn't hold yet.
+    /// </summary>
+    private void OnEnable()
+    {
+        var player = Player.Instance;
+        var recipe = player.AllRecipes.FirstOrDefault(r => r.items.All(item => player.PlayerItems.Any(held => held.name == item.name))
+            && player.PlayerItems.All(held => held.name != r.result.name));
+        SuccessItem = recipe != null ? recipe.result : null;
+    }
+
     private void HandleForgeProgress()
     {
         progressSlider.value++;
@@ -36,6 +50,12 @@ public class ForgeController : MonoBehaviour
 
             if (SuccessItem != null)
             {
+                Player.Instance.PlayerItems.Add(SuccessItem);
+                foreach (var refines in FindObjectsOfType<RefinesController>())
+                {
+                    refines.DisplayCurrentItems();
+                }
+
                 var successPanelController = successPanel.GetComponent<SuccesPanelController>();
 
                 // The item must be set before MyStart, which displays it.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Crusher;
 using Crusher.Core;
@@ -69,8 +70,9 @@ namespace Tests
         }
 
         [Fact]
-        public void TheForgeShowsSuccessWithTheGivenItemAndFailWithoutOne()
+        public void TheForgeMakesARecipesResultOnceFromItsItemsAndFailsWithoutThem()
         {
+            RestartWithSave(save => save.refinesData.refinesNames = new List<string> { "Stone Gear" });
             Run("wait 1", "click RefinesButton", "click OpenForgeButton");
             for (int i = 0; i < 10; i++) Run("click HammerButton");
             Assert.Equal("The forge failed", Shown("FailPanel"));
@@ -78,12 +80,19 @@ namespace Tests
             Run("wait 2");
             Assert.Null(Shown("HammerButton"));
 
-            Run("click OpenForgeButton");
-            Assert.Equal("slider 0", Shown("ForgeProgress"));
-            Object.FindObjectsOfType<ForgeController>().Single().SuccessItem = Player.AllAvailableItems[0];
+            RestartWithSave(save => save.refinesData.refinesNames = new List<string> { "Stone Gear", "Stone Plate" });
+            Run("wait 1", "click RefinesButton", "click OpenForgeButton");
             for (int i = 0; i < 10; i++) Run("click HammerButton");
-            Assert.Equal("Stone Gear", Shown("ForgedItem"));
+            Assert.Equal("Stone Engine", Shown("ForgedItem"));
             Assert.Null(Shown("FailPanel"));
+            Assert.Equal("Stone Engine", Shown("Items/Item(Clone)[2]"));
+
+            Restart();
+            Run("wait 1", "click RefinesButton");
+            Assert.Equal("Stone Engine", Shown("Items/Item(Clone)[2]"));
+            Run("click OpenForgeButton");
+            for (int i = 0; i < 10; i++) Run("click HammerButton");
+            Assert.Equal("The forge failed", Shown("FailPanel"));
         }
     }
 }
