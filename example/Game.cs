@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
@@ -16,6 +17,14 @@ namespace Example
     {
         public UnityEvent onPress = new UnityEvent();
         public UnityEvent onRelease = new UnityEvent();
+    }
+
+    /// <summary>The debug panel's read-out of one SROptions property: its current value.</summary>
+    public class DebugReadout : MonoBehaviour
+    {
+        public PropertyInfo property;
+
+        void Update() => GetComponent<Text>().text = property.GetValue(SROptions.Current).ToString();
     }
 
     /// <summary>

@@ -280,6 +280,16 @@ namespace Example
             restore.restoreLabel = Label("RestoreLabel", panel, "Restore your purchases");
             restore.restoreButton = Button("RestoreButton", panel, "Restore");
             Close("CloseSettingsButton", settingsPanel);
+
+            // The debug panel package's part: a button per option method, a read-out per option property.
+            var debugPanel = Node("DebugPanel", canvas, false);
+            Button("DebugButton", menu, "Debug", () => debugPanel.SetActive(true));
+            foreach (var method in typeof(SROptions).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+                .Where(m => !m.IsSpecialName && m.GetParameters().Length == 0))
+                Button(method.Name, debugPanel.transform, method.Name, () => method.Invoke(SROptions.Current, null));
+            foreach (var property in typeof(SROptions).GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                Label(property.Name, debugPanel.transform, "").gameObject.AddComponent<DebugReadout>().property = property;
+            Close("CloseDebugButton", debugPanel);
         }
 
         static GameObject OrePrefab(Ore ore)

@@ -152,17 +152,17 @@ namespace Tests
         [Fact]
         public void DebugOptionsAddMoneyAndCrushedOreAndTellTheAdPlacements()
         {
-            Assert.False(SROptions.Current.Available_Incomex2);
             Run("wait 1");
-            var options = SROptions.Current;
+            Assert.Null(Shown("Add1k"));
+            Assert.Null(Shown("Available_Incomex2"));
+            var money = Player.playerMoney;
+            var crushed = Player.crushedAmount;
 
-            options.Add1k();
-            options.Add100000k();
-            options.Add10k_Crushed();
+            Run("click DebugButton", "click Add1k", "click Add100000k", "click Add10k_Crushed", "wait 0.5");
 
-            Assert.True(Player.playerMoney >= 100001000);
-            Assert.True(Player.crushedAmount >= 10000);
-            Assert.True(options.Available_Incomex2 && options.Available_IdleIncome && options.Available_OreUnlocked);
+            Assert.True(Player.playerMoney >= money + 100001000);
+            Assert.True(Player.crushedAmount >= crushed + 10000);
+            Assert.Equal(new[] { "True", "True", "True" }, new[] { "Available_Incomex2", "Available_IdleIncome", "Available_OreUnlocked" }.Select(Shown));
         }
     }
 }
