@@ -39,6 +39,8 @@ public class ForgeController : MonoBehaviour
 
     private void HandleForgeProgress()
     {
+        // While the result shows, a press changes nothing.
+        if (progressSlider.value >= progressSlider.maxValue) return;
         progressSlider.value++;
 
         if (progressSlider.value >= progressSlider.maxValue)

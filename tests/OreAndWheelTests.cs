@@ -69,6 +69,13 @@ namespace Tests
             Assert.Equal("Unlocked", Shown("WheelSlot(Clone)[3]/SpecialCondition"));
             Run("click WheelSlot(Clone)[3]");
             Assert.Equal("Social", Player.selectedWheel.name);
+
+            Player.AllPremiumWheels.RemoveAt(1);
+            new GameObject("SpareWheel").tag = "wheel";
+            Run("click CloseWheelsButton", "click WheelsButton", "wait 1", "click WheelSlot(Clone)[1]");
+            Assert.Equal(new[] { "Basic", "Saw", "Titan", "Social", "Golden", "Explorer", "Castle" }, WheelList());
+            Assert.Equal("[Saw shield]", Shown("RightWheel/Shield"));
+            Assert.DoesNotContain("NullReferenceException", log.ToString());
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Crusher.Core;
+using GoogleMobileAds.Api;
 using Xunit;
 
 namespace Tests
@@ -77,6 +78,12 @@ namespace Tests
             Assert.Equal(1, Player.AdBonus);
 
             RestartWithSave(save => save.leaveTime = DateTime.Now.AddHours(-1).ToFileTime());
+            RewardBasedVideoAd.Instance.ClosedEarlyForTests = true;
+            Run("wait 3", "click AcceptButton");
+            Assert.Equal("2880", Player.playerMoney.ToString());
+            Assert.Equal(1, Player.AdBonus);
+
+            RestartWithSave(save => save.leaveTime = DateTime.Now.AddHours(-1).ToFileTime());
             Run("wait 3", "click AcceptButton");
             Assert.True(Player.playerMoney >= 1440 * 3);
             Assert.Equal(2, Player.AdBonus);
@@ -104,13 +111,18 @@ namespace Tests
             Assert.Equal("slider 0.75", Shown("AdTimer"));
 
             Run("click AdButton", "click AcceptButton", "wait 1");
-            Assert.Equal("Bonus / x2 / 09:59", Shown("Canvas/AdBonus"));
+            Assert.Equal("Bonus / x2 / 09:58", Shown("Canvas/AdBonus"));
             Assert.Null(Shown("AdButton"));
 
             Run("wait 20");
             Assert.Null(Shown("AdButton"));
             Run("wait 25");
             Assert.NotNull(Shown("AdButton"));
+
+            var remaining = Player.AdRemainingTime;
+            RewardBasedVideoAd.Instance.ClosedEarlyForTests = true;
+            Run("click AdButton", "click AcceptButton", "wait 1");
+            Assert.True(Player.AdRemainingTime < remaining);
         }
     }
 }

@@ -75,12 +75,12 @@ namespace Crusher
                 {
                     if (GoogleAds.Instance.RewardedAd.IsLoaded())
                     {
-                        GoogleAds.Instance.RewardedAd.Show();
-                        // Runs before the reward and analytics so the offer hides even if either
-                        // of them throws.
+                        // Runs before the ad, its reward and analytics so the offer hides even if
+                        // any of them throws.
                         EndAdOffer();
-                        Player.Instance.AddBonusFromAd();
-                        // Analytics failures are swallowed so they cannot undo the granted bonus.
+                        // The bonus waits for the earned reward, so an ad closed early gives none.
+                        GoogleAds.Instance.ShowRewarded(Player.Instance.AddBonusFromAd);
+                        // Analytics failures are swallowed.
                         try
                         {
                             SDKBundleManager.Instance.fbManager.TrackEvent("rewarded_shown_boost", null);

@@ -11,6 +11,7 @@ namespace Crusher
         public static IGoogleAds Instance;
 
         private RewardBasedVideoAd rewardBasedVideo;
+        private Action onRewarded;
         public RewardBasedVideoAd RewardedAd
         {
             get { return rewardBasedVideo; }
@@ -52,6 +53,12 @@ namespace Crusher
             rewardBasedVideo.LoadAd(request, adUnitId);
         }
 
+        public void ShowRewarded(Action onRewarded)
+        {
+            this.onRewarded = onRewarded;
+            rewardBasedVideo.Show();
+        }
+
         public void HandleOnAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
         {
             // A failed load is only logged. No new request is made here.
@@ -79,7 +86,10 @@ namespace Crusher
 
 		public void HandleRewardBasedVideoRewarded(object sender, Reward args)
 		{
-            
+            // Only the ad being shown pays, and only once.
+            var reward = onRewarded;
+            onRewarded = null;
+            reward?.Invoke();
         }
 	}
 }

@@ -175,7 +175,7 @@ namespace Crusher
                                 // crushing it goes through DestroyLimitedOre.
                                 oreBreak.limited = true;
                             }
-                            limitedOres.Add(go);
+                            if (!limitedOres.Contains(go)) limitedOres.Add(go);
                         }
                     }
                 }

@@ -42,7 +42,7 @@ namespace Crusher
             // At least two objects tagged "wheel" are needed. Only the first two get a
             // WheelHolder.
             GameObject[] wheelsS = GameObject.FindGameObjectsWithTag("wheel");
-            wheelsOnScene = new WheelHolder[wheelsS.Length];
+            wheelsOnScene = new WheelHolder[2];
             wheelsOnScene[0] = wheelsS[0].GetComponent<WheelHolder>();
             wheelsOnScene[1] = wheelsS[1].GetComponent<WheelHolder>();
 

@@ -1,6 +1,7 @@
 // Stand-in for the Google Mobile Ads plug-in (GoogleMobileAds.Api, GoogleMobileAds.Common), an ad
 // service: there is no ad network here. A requested rewarded video loads at once; showing it raises
-// opening, rewarded and closed, and then it must be requested again.
+// opening, rewarded and closed, and then it must be requested again. Only a test's own call makes the
+// player close it early, with no reward.
 using System;
 using UnityEngine;
 
@@ -64,12 +65,14 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() => client.Loaded;
 
+        internal bool ClosedEarlyForTests { get; set; }
+
         public void Show()
         {
             if (!client.Loaded) return;
             client.Loaded = false;
             OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdRewarded?.Invoke(this, new Reward());
+            if (!ClosedEarlyForTests) OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }

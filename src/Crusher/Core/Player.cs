@@ -254,14 +254,16 @@ namespace Crusher.Core
                                 ),
                             () =>
                             {// We give a x2 on money on rewarded.
-                                // The same bonus is credited a second time. This happens before
-                                // the ad is shown, whether or not the ad finishes.
-                                Instance.playerMoney += bonus;
+                                // The same bonus is credited a second time once the ad's reward
+                                // is earned.
+                                GoogleAds.Instance.ShowRewarded(() =>
+                                {
+                                    Instance.playerMoney += bonus;
 
-                                Instance.crushedAmount += idleCrushed;
+                                    Instance.crushedAmount += idleCrushed;
 
-                                GoogleAds.Instance.RewardedAd.Show();
-                                Instance.AddBonusFromAd();
+                                    Instance.AddBonusFromAd();
+                                });
 
                                 try
                                 {

@@ -23,9 +23,9 @@ namespace Crusher.UI
         {
             float hours = Mathf.Floor(time / 3600);
             var minutes = Mathf.Floor((time - hours * 3600) / 60).ToString("00");
-            // Kept fractional, so "00" rounds it, e.g. 59.6 shows "60".
+            // Kept fractional for the check below; the text shows whole seconds, so 59.6 shows "59".
             float seconds = time % 60;
-            var secondsText = seconds.ToString("00");
+            var secondsText = Mathf.Floor(seconds).ToString("00");
             if (hours > 0)
             {
                 return string.Format("{0}:{1}:{2}", hours.ToString("00"), minutes, secondsText);

@@ -49,7 +49,7 @@ namespace Crusher.UI
                 if (indexIteratorAll > 0 && indexIteratorAll % 4 == 0 && iteratorPremium != player.AllPremiumWheels.Count)
                 {
                     //Display two premium wheels
-                    for (int i = 0; i < 2; i++)
+                    for (int i = 0; i < 2 && iteratorPremium < player.AllPremiumWheels.Count; i++)
                     {
                         wheelPrefab = Instantiate(wheelSlot, transform);
                         wheelPrefab.GetComponent<WheelSlot>().wheel = player.AllPremiumWheels[iteratorPremium];
