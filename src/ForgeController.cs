@@ -67,11 +67,11 @@ public class ForgeController : MonoBehaviour
 
             // The result stays visible for 2 seconds. Then the slider resets and the whole forge
             // hides.
-            StartCoroutine(HideForger());
+            StartCoroutine(HideForge());
         }
     }
 
-    private IEnumerator HideForger()
+    private IEnumerator HideForge()
     {
         yield return new WaitForSeconds(2f);
 

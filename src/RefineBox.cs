@@ -37,12 +37,12 @@ public class RefineBox : MonoBehaviour
                 Vector3 touchPos = Camera.main.ScreenToWorldPoint(
                     new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y));
 
-                Vector2 touchObj = new Vector2(touchPos.x, touchPos.y);
+                Vector2 touchPoint = new Vector2(touchPos.x, touchPos.y);
 
                 // The ray starts at the touch point, so it hits any collider overlapping that
                 // point.
                 RaycastHit2D hit = Physics2D.Raycast
-                    (touchObj, Camera.main.transform.forward);
+                    (touchPoint, Camera.main.transform.forward);
 
                 if (hit.collider != null)
                 {
@@ -61,9 +61,9 @@ public class RefineBox : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             Vector3 touchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            Vector2 touchPos2 = new Vector2(touchPos.x, touchPos.y);
+            Vector2 touchPoint = new Vector2(touchPos.x, touchPos.y);
             RaycastHit2D hit = Physics2D.Raycast
-                (touchPos2, Camera.main.transform.forward);
+                (touchPoint, Camera.main.transform.forward);
 
             if (hit.collider != null)
             {

@@ -41,10 +41,10 @@ namespace Crusher
         {
             // At least two objects tagged "wheel" are needed. Only the first two get a
             // WheelHolder.
-            GameObject[] wheelsS = GameObject.FindGameObjectsWithTag("wheel");
+            GameObject[] wheelHolders = GameObject.FindGameObjectsWithTag("wheel");
             wheelsOnScene = new WheelHolder[2];
-            wheelsOnScene[0] = wheelsS[0].GetComponent<WheelHolder>();
-            wheelsOnScene[1] = wheelsS[1].GetComponent<WheelHolder>();
+            wheelsOnScene[0] = wheelHolders[0].GetComponent<WheelHolder>();
+            wheelsOnScene[1] = wheelHolders[1].GetComponent<WheelHolder>();
 
             wheelImage.sprite = wheel.icon;
             // OnEnable has already run once before Start. The null check in StartDisplay stops a
@@ -115,8 +115,8 @@ namespace Crusher
             {
                 var allOres = Player.Instance.AllAvailableOres;
                 var playerLast = allOres.IndexOf(Player.Instance.LastUnlockedOre);
-                var currentWheel = allOres.IndexOf(wheel.requiredOre);
-                if (playerLast < currentWheel)
+                var requiredOreIndex = allOres.IndexOf(wheel.requiredOre);
+                if (playerLast < requiredOreIndex)
                 {
                     return;
                 }
@@ -133,7 +133,7 @@ namespace Crusher
         {
             var allOres = Player.Instance.AllAvailableOres;
             var playerLast = allOres.IndexOf(Player.Instance.LastUnlockedOre);
-            var currentWheel = allOres.IndexOf(wheel.requiredOre);
+            var requiredOreIndex = allOres.IndexOf(wheel.requiredOre);
 
             // Listeners are cleared first because this runs on every enable and again through the
             // dialog callback. Without the clear, one click would fire several handlers.
@@ -187,9 +187,9 @@ namespace Crusher
                 {
                     // True when the required ore comes at or before the player's last unlocked
                     // ore.
-                    bool flag = (currentWheel <= playerLast);
-                    padlock.gameObject.SetActive(!flag);
-                    wheelImage.gameObject.SetActive(flag);
+                    bool unlocked = (requiredOreIndex <= playerLast);
+                    padlock.gameObject.SetActive(!unlocked);
+                    wheelImage.gameObject.SetActive(unlocked);
                     RequiredLabel.gameObject.SetActive(true);
                     requiredImage.sprite = wheel.requiredOre.requirementSprite;
                     requiredImage.gameObject.SetActive(true);

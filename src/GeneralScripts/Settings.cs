@@ -64,8 +64,8 @@ namespace GeneralScripts {
     /// </summary>
     void Mute()
     {
-        var a = Camera.main.GetComponent<AudioSource>();
-        a.volume = 0;
+        var cameraAudio = Camera.main.GetComponent<AudioSource>();
+        cameraAudio.volume = 0;
         // Setting the slider fires onValueChanged, which also stores 0 in Player.Instance.Volume.
         // If the slider is already at 0, no event fires.
         soundsSlider.value = 0;

@@ -174,7 +174,7 @@ namespace Crusher.Core
             StartCoroutine(ChestsCountdown());
 
             CheckGDPR();
-            PrepareElneNor();
+            PrepareSdks();
             FB.Init(OnHideUnity);
         }
 
@@ -412,11 +412,11 @@ namespace Crusher.Core
                 CheckForEventWheels();
             }
             // The journal takes an int, so crushed totals above int.MaxValue are clamped to it.
-            int varianceValue = (crushedAmount > (double)int.MaxValue) ? int.MaxValue : (int)crushedAmount;
-            GameGrind.Journal.SetValue("Crushing Apprentiece", varianceValue, true, true);
-            GameGrind.Journal.SetValue("Crushing Novice", varianceValue, true, true);
-            GameGrind.Journal.SetValue("Advanced Crusher", varianceValue, true, true);
-            GameGrind.Journal.SetValue("Crushing Master", varianceValue, true, true);
+            int crushedValue = (crushedAmount > (double)int.MaxValue) ? int.MaxValue : (int)crushedAmount;
+            GameGrind.Journal.SetValue("Crushing Apprentiece", crushedValue, true, true);
+            GameGrind.Journal.SetValue("Crushing Novice", crushedValue, true, true);
+            GameGrind.Journal.SetValue("Advanced Crusher", crushedValue, true, true);
+            GameGrind.Journal.SetValue("Crushing Master", crushedValue, true, true);
         }
 
         public int CalculateChestPrice(int number)
@@ -488,7 +488,7 @@ namespace Crusher.Core
             chestNumber = 0;
         }
 
-        void PrepareElneNor()
+        void PrepareSdks()
         {
             SDKBundleManager.Instance.adsManager.InitializeAdsWith(new string[] { Consts.InterstitialId }, new string[] { Consts.BannerId }, new string[] { Consts.RewardedId });
             SetPandasTenjin();

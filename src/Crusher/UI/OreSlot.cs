@@ -17,8 +17,8 @@ namespace Crusher.UI
             foreach (Ore newOre in availableOres)
             {
                 GameObject oreSlotInstance = Instantiate(oreSlotPrefab, transform);
-                OreSlotSetUp OreSlotSetUp = oreSlotInstance.GetComponent<OreSlotSetUp>();
-                OreSlotSetUp.currentOre = newOre;
+                OreSlotSetUp oreSlotSetUp = oreSlotInstance.GetComponent<OreSlotSetUp>();
+                oreSlotSetUp.currentOre = newOre;
             }
         }
     }

@@ -26,7 +26,7 @@ namespace Crusher.UI
             // in this frame.
             ClearChildren();
 
-            GameObject wheelPrefab;
+            GameObject slotInstance;
             // Counter for display all wheels from
             int iteratorPremium = 0;
             int indexIteratorAll = 0;
@@ -35,15 +35,15 @@ namespace Crusher.UI
             //Display all wheels available, order by ore and then order by condition, to make sure that all special condition wheels are at the end of the list
             var wheelList = player.AllAvailableWheels.OrderBy(w => player.AllAvailableOres.IndexOf(w.requiredOre));
             // OrderBy is stable, so wheels stay sorted by ore within each specialCondition group.
-            var OrderedWheelList = wheelList.OrderBy(w => w.specialCondition).ToList();
+            var orderedWheelList = wheelList.OrderBy(w => w.specialCondition).ToList();
             if (Player.Instance.collectedEventWheels != 0) {
                 for (int i = 0; i < Player.Instance.collectedEventWheels; i++) {
                     // Only the first collectedEventWheels event wheels are shown, appended after
                     // the sorted list.
-                    OrderedWheelList.Add(Player.Instance.AllEventWheels[i]);
+                    orderedWheelList.Add(Player.Instance.AllEventWheels[i]);
                 }
             }
-            foreach (WheelObject grindWheel in OrderedWheelList)
+            foreach (WheelObject grindWheel in orderedWheelList)
             {
                 //If the wheel list is divided by 4 and premium listing is not finished, display appropriate number of premium wheels
                 if (indexIteratorAll > 0 && indexIteratorAll % 4 == 0 && iteratorPremium != player.AllPremiumWheels.Count)
@@ -51,15 +51,15 @@ namespace Crusher.UI
                     //Display two premium wheels
                     for (int i = 0; i < 2 && iteratorPremium < player.AllPremiumWheels.Count; i++)
                     {
-                        wheelPrefab = Instantiate(wheelSlot, transform);
-                        wheelPrefab.GetComponent<WheelSlot>().wheel = player.AllPremiumWheels[iteratorPremium];
-                        wheelPrefab.GetComponent<WheelSlot>().PurchaseDialog = _BuyDialog;
+                        slotInstance = Instantiate(wheelSlot, transform);
+                        slotInstance.GetComponent<WheelSlot>().wheel = player.AllPremiumWheels[iteratorPremium];
+                        slotInstance.GetComponent<WheelSlot>().PurchaseDialog = _BuyDialog;
                         iteratorPremium++;
                     }
 
                 }
-                wheelPrefab = Instantiate(wheelSlot, transform);
-                wheelPrefab.GetComponent<WheelSlot>().wheel = grindWheel;
+                slotInstance = Instantiate(wheelSlot, transform);
+                slotInstance.GetComponent<WheelSlot>().wheel = grindWheel;
                 indexIteratorAll++;
             }
         }
