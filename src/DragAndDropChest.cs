@@ -46,8 +46,7 @@ public class DragAndDropChest : DragAndDropItem {
 
     private Player player;
     void OpenChest() {
-        // Cast so the int price can be compared with the BigInteger balance.
-        if ((BigInteger) price <= player.playerMoney) {
+        if (price <= player.playerMoney) {
             player.playerMoney -= price;
             openButton.gameObject.SetActive(false);
             myText.gameObject.SetActive(true);

@@ -24,18 +24,16 @@ namespace Crusher
                 // from crushedAmount.
                 if (Player.Instance.CurrentOre.name == "Pumpkin")
                 {
-                    double tonnes = 0;
                     // Amounts count 1000 per tonne, so 2500 shows as 2.500 and 1234567 as
                     // 1,234.567 under the current culture.
-                    tonnes = Player.Instance.pumpkinCrushedAmount / 1000d;
+                    double tonnes = Player.Instance.pumpkinCrushedAmount / 1000d;
                     currentText.text = string.Format("<sprite=\"gold_coin\" index=0> <size=100%>{0}\n<size=70%>Crushed Pumpkin: {1} <size=40%>T",
                         Player.Instance.playerMoney.ToString(),
                         string.Format("{0:#,0.000}", tonnes));
                 }
                 else
                 {
-                    double tonnes = 0;
-                    tonnes = Player.Instance.crushedAmount / 1000d;
+                    double tonnes = Player.Instance.crushedAmount / 1000d;
                     currentText.text = string.Format("<sprite=\"gold_coin\" index=0> <size=100%>{0}\n<size=70%>{1} <size=40%>T",
                         Player.Instance.playerMoney.ToString(),
                         string.Format("{0:#,0.000}", tonnes));

@@ -165,9 +165,6 @@ namespace Crusher
                             go.transform.position = randomPos;
                             go.SetActive(true);
 
-                            var rb = go.GetComponent<Rigidbody2D>();
-                            var gravity = rb.gravityScale;
-
                             OreBreak oreBreak = go.GetComponent<OreBreak>();
                             if (oreBreak != null)
                             {
@@ -252,8 +249,7 @@ namespace Crusher
             }
 
             //All the refines which have to be unlocked by trophy goal
-            List<Item> lockedRefines = new List<Item>();
-            lockedRefines = trophiesLogic.GenerateDroppableItems();
+            List<Item> lockedRefines = trophiesLogic.GenerateDroppableItems();
 
             //All the refines available in the drop box
             List<Item> availableRefines = new List<Item>();

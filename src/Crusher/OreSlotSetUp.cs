@@ -109,8 +109,7 @@ namespace Crusher
 						// which need a crusher reset to select.
 						newText?.gameObject?.SetActive(progress >= 1 && player.AllAvailableOres.IndexOf(ore) > player.AllAvailableOres.IndexOf(player.LastUnlockedOre));
 
-						Ore curre = player.CurrentOre;
-						selected?.gameObject?.SetActive(ore.name == curre.name);
+						selected?.gameObject?.SetActive(ore.name == player.CurrentOre.name);
 					}
 			
 					if (inactiveLayout?.activeInHierarchy == true && progressBar != null && requiredTonnes != null)

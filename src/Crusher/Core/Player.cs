@@ -199,7 +199,6 @@ namespace Crusher.Core
         }
         IEnumerator ShowIdleIncome()
         {
-            bool p = true;
             yield return new WaitForSeconds(2.5f);
             if (CurrentOre == null) yield return new WaitForSeconds(2.5f);
             // This is cleared before paying, so OnApplicationPause can start a new payout on a
@@ -236,7 +235,7 @@ namespace Crusher.Core
 
                 crushedAmount += idleCrushed;
                 var tries = 0;
-                while (GoogleAds.Instance?.RewardedAd?.IsLoaded() == !p && tries < 4)
+                while (GoogleAds.Instance?.RewardedAd?.IsLoaded() == false && tries < 4)
                 {
                     yield return new WaitForSeconds(10f);
                     tries++;
@@ -244,7 +243,7 @@ namespace Crusher.Core
                 if (showDialog)
                 { // If the player was away for more than a minute, we offer a rewarded ad to get double. The user could refuse it.
 
-                    if (GoogleAds.Instance?.RewardedAd?.IsLoaded() == p)
+                    if (GoogleAds.Instance?.RewardedAd?.IsLoaded() == true)
                     {
                         if (Crusher.UI.ConfirmationDialog.Instance == null) yield break;
                         Crusher.UI.ConfirmationDialog.Instance.ShowDialog("Idle Income",
@@ -412,7 +411,7 @@ namespace Crusher.Core
                 CheckForEventWheels();
             }
             // The journal takes an int, so crushed totals above int.MaxValue are clamped to it.
-            int crushedValue = (crushedAmount > (double)int.MaxValue) ? int.MaxValue : (int)crushedAmount;
+            int crushedValue = (crushedAmount > int.MaxValue) ? int.MaxValue : (int)crushedAmount;
             GameGrind.Journal.SetValue("Crushing Apprentiece", crushedValue, true, true);
             GameGrind.Journal.SetValue("Crushing Novice", crushedValue, true, true);
             GameGrind.Journal.SetValue("Advanced Crusher", crushedValue, true, true);
@@ -422,7 +421,7 @@ namespace Crusher.Core
         public int CalculateChestPrice(int number)
         {
             // Worked example: chest number 3 costs 3² * 25 + 20 = 245.
-            int price = (int)(Math.Pow((double)number, 2) * 25f + 20f);
+            int price = (int)(Math.Pow(number, 2) * 25f + 20f);
             return price;
         }
 
