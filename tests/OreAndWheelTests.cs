@@ -53,6 +53,7 @@ namespace Tests
         public void WheelsAreListedInOrderAndAnUnlockedOneReskinsBothWheels()
         {
             RestartWithSave(save => save.unlockedOre = "Iron");
+            new GameObject("SpareWheel").tag = "wheel";
             Run("wait 1", "click WheelsButton", "wait 1");
             Assert.Equal(new[] { "Basic", "Saw", "Titan", "Social", "Golden", "Crystal", "Explorer", "Castle" }, WheelList());
 
@@ -71,7 +72,6 @@ namespace Tests
             Assert.Equal("Social", Player.selectedWheel.name);
 
             Player.AllPremiumWheels.RemoveAt(1);
-            new GameObject("SpareWheel").tag = "wheel";
             Run("click CloseWheelsButton", "click WheelsButton", "wait 1", "click WheelSlot(Clone)[1]");
             Assert.Equal(new[] { "Basic", "Saw", "Titan", "Social", "Golden", "Explorer", "Castle" }, WheelList());
             Assert.Equal("[Saw shield]", Shown("RightWheel/Shield"));

@@ -159,7 +159,7 @@ namespace Crusher.Core
         {
             OreGenerator.Instance.MyStart();
             GameObject[] wheelHolders = GameObject.FindGameObjectsWithTag("wheel");
-            wheelsOnScene = new WheelHolder[wheelHolders.Length];
+            wheelsOnScene = new WheelHolder[2];
             // At least two objects must be tagged "wheel", or this throws. Any extra ones are not
             // used.
             wheelsOnScene[0] = wheelHolders[0].GetComponent<WheelHolder>();
